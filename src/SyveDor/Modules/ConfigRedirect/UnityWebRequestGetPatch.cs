@@ -24,11 +24,11 @@ internal static class UnityWebRequestGetPatch
     internal static string Official = string.Empty;
     internal static string Target = string.Empty;
 
-    internal static volatile System.Exception Fault;
+    internal static volatile Exception? Fault;
     private static long _hits;
 
     /// <summary>Configuration fetches swapped onto the bridge's endpoint, since install.</summary>
-    internal static long Hits => System.Threading.Interlocked.Read(ref _hits);
+    internal static long Hits => Interlocked.Read(ref _hits);
 
     /// <summary>
     /// Matches by exact value, not by prefix, so other URLs on the same host are left alone.
@@ -47,7 +47,7 @@ internal static class UnityWebRequestGetPatch
                 uri = Target;
                 // Interlocked keeps the count exact when requests come from several threads, and
                 // Hits reads it the same way.
-                System.Threading.Interlocked.Increment(ref _hits);
+                Interlocked.Increment(ref _hits);
             }
         }
         catch (Exception ex)
